@@ -1,10 +1,11 @@
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using System.Collections.Generic;
 
 /// <summary>
 /// Launcher dialog drawn with IMGUI. Update steps through SplashState: Dialog until Play, then
 /// Enter applies the chosen resolution, and DoHack/FinishHack run only when RetinaHackRequired
-/// returns true.
+/// returns true. Exit then loads the scene nextSceneIndex, once.
 /// </summary>
 public class XTSplash : MonoBehaviour
 {
@@ -40,7 +41,7 @@ public class XTSplash : MonoBehaviour
 	public GUIStyle toggleLabel;
 	public GUIStyle button;
 
-	enum SplashState { Dialog, Enter, DoHack, FinishHack, Exit };
+	enum SplashState { Dialog, Enter, DoHack, FinishHack, Exit, Loaded };
 
 	private static string PREFS_WIDTH = "xtsplash.width";
 	private static string PREFS_HEIGHT = "xtsplash.height";
@@ -279,6 +280,13 @@ public class XTSplash : MonoBehaviour
 			//Than we pop back into our original resolution. Unity will do *the actual video resolution* switch at this moment.
 			Screen.fullScreen = true;
 			this.state = SplashState.Exit;
+
+			break;
+			
+		case SplashState.Exit:
+			
+			SceneManager.LoadScene(this.nextSceneIndex);
+			this.state = SplashState.Loaded;
 
 			break;
 			
