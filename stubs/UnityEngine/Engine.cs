@@ -43,22 +43,15 @@ namespace UnityEngine
 			.Cast<int>().Chunk(2).Select(mode => new Resolution { width = mode[0], height = mode[1] }).ToArray();
 		public static Resolution currentResolution = Screen.resolutions[Screen.resolutions.Length - 1];
 		internal static int height = Screen.currentResolution.height;
-		private static bool full = true;
 
 		public static bool fullScreen
 		{
-			get { return Screen.full; }
-			set
-			{
-				Screen.full = value;
-				Console.WriteLine("Screen.fullScreen " + value);
-			}
+			set { Console.WriteLine("Screen.fullScreen " + value); }
 		}
 
 		public static void SetResolution(int width, int height, bool fullscreen)
 		{
 			Screen.height = height;
-			Screen.full = fullscreen;
 			Console.WriteLine("Screen.SetResolution " + width + " x " + height + (fullscreen ? " fullscreen" : " windowed"));
 		}
 	}

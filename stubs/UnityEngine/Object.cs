@@ -7,7 +7,6 @@ using System.Reflection;
 
 namespace UnityEngine
 {
-	[Flags]
 	public enum HideFlags { NotEditable = 8 }
 
 	public class HideInInspectorAttribute : Attribute
@@ -31,12 +30,11 @@ namespace UnityEngine
 
 	public class GameObject : Object
 	{
-		public string name;
 		private List<Component> components = new List<Component>();
 
+		// The name only tells the reader which object of the scene this is.
 		public GameObject(string name)
 		{
-			this.name = name;
 		}
 
 		// As on a scene load, no Awake is sent: the host sends it after filling the fields.
