@@ -303,14 +303,19 @@ public class XTSplash : MonoBehaviour
 
 	private void OnGUI()
 	{
-		Rect mRect = new Rect(10,10,200,50);
-		GUI.Label(mRect, "" + Input.mousePosition);
-		mRect = new Rect(10,50,200,50);
-		GUI.Label(mRect, "" + Event.current.mousePosition);
+		// The two mouse-position labels are a development build's aid, so a release build draws
+		// none of them over the dialog or the game.
+		if (Debug.isDebugBuild)
+		{
+			Rect mRect = new Rect(10,10,200,50);
+			GUI.Label(mRect, "" + Input.mousePosition);
+			mRect = new Rect(10,50,200,50);
+			GUI.Label(mRect, "" + Event.current.mousePosition);
+		}
 
 
-		// The two labels above draw in every state. Everything below only draws while the dialog
-		// is open.
+		// In a development build the two labels above draw in every state. Everything below only
+		// draws while the dialog is open.
 		if (this.state != SplashState.Dialog)
 			return;
 		

@@ -89,6 +89,7 @@ public class SplashTests
 		Assert.Contains("Screen.SetResolution 1152 x 864 fullscreen\n", frame);
 		frame = this.Frame(scene, "") + this.Frame(scene, "") + this.Frame(scene, "");
 		Assert.Single(Regex.Matches(frame, "SceneManager.LoadScene 1\n"));
+		Assert.DoesNotContain("Label", frame);
 
 		scene.splashObject.SendMessage("OnApplicationQuit");
 		PlayerPrefs.path = PlayerPrefs.path;

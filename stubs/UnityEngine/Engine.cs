@@ -1,4 +1,4 @@
-// A stand-in for Unity's Application, Screen, QualitySettings, PlayerPrefs, Input, Time and Event:
+// A stand-in for Unity's Application, Debug, Screen, QualitySettings, PlayerPrefs, Input, Time and Event:
 // only the members that src/ calls, and what the host sets (the frame's key, event and time, the
 // monitor's modes, the prefs file) or reads (whether Quit was called).
 using System;
@@ -33,6 +33,15 @@ namespace UnityEngine
 		public static void Quit()
 		{
 			Application.quitRequested = true;
+		}
+	}
+
+	// A release player, not a development build.
+	public static class Debug
+	{
+		public static bool isDebugBuild
+		{
+			get { return false; }
 		}
 	}
 
