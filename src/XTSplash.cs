@@ -303,8 +303,6 @@ public class XTSplash : MonoBehaviour
 
 	private void OnGUI()
 	{
-		// The two mouse-position labels are a development build's aid, so a release build draws
-		// none of them over the dialog or the game.
 		if (Debug.isDebugBuild)
 		{
 			Rect mRect = new Rect(10,10,200,50);
