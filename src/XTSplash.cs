@@ -60,7 +60,7 @@ public class XTSplash : MonoBehaviour
 	private float fadeDuration = 1.0f;
 	private bool scrolled;
 	private float alpha = 0.0f;
-	private float st = 0.0f;
+	private float startTime = 0.0f;
 
 	// GUI data
 	private Vector2 resScrollPos = Vector2.zero;
@@ -231,7 +231,7 @@ public class XTSplash : MonoBehaviour
 	
 	void Start()
 	{
-		this.st = Time.time;
+		this.startTime = Time.time;
 	}
 	
 	private void Update()
@@ -253,7 +253,7 @@ public class XTSplash : MonoBehaviour
 			// gives 0.5. It is not clamped, so it may end slightly above 1.
 			if (this.alpha < 1.0f)
 			{
-				float dt = Time.time - this.st;
+				float dt = Time.time - this.startTime;
 				this.alpha = dt / this.fadeDuration;
 			}
 			
