@@ -210,11 +210,9 @@ public class XTSplash : MonoBehaviour
 		
 		// Quality label
 		Vector2 quaLabelSize = this.title.CalcSize(new GUIContent(this.qualityText));
-		float quaCurrentY = this.resLabelRect.y;
 		this.quaLabelRect = new Rect(this.resLabelRect.xMax + this.margin, this.resLabelRect.y, bWidth / 2.0f - this.margin/2, quaLabelSize.y);
 
 		// Quality box
-		quaCurrentY = this.quaLabelRect.y + this.quaLabelRect.height + 5.0f;
 		this.quaBoxRect = new Rect(this.resBoxRect.xMax + this.margin, this.resBoxRect.y, this.resBoxRect.width, this.resBoxRect.height);
 		
 		// Quality scroll bar
