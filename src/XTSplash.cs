@@ -357,7 +357,7 @@ public class XTSplash : MonoBehaviour
 		foreach (Resolution resolution in this.resolutions)
 		{
 			bool isOn = (this.selectedWidth == resolution.width && this.selectedHeight == resolution.height);
-			string label = string.Empty + resolution.width + " x " + resolution.height;
+			string label = resolution.width + " x " + resolution.height;
 			
 			if (GUI.Toggle(current, isOn, label, this.option))
 			{
